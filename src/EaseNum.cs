@@ -226,9 +226,9 @@ namespace Ease.Controls
 					e.Handled = !(nDeci == 0);
 					break;
 				case '-':
-					// A minus is accepted only with the caret at position 0 or 1 and no minus
+					// A minus is accepted only with the caret at position 0 and no minus
 					// already in the text.
-					if (this.txtNumber.SelectionStart > 1)
+					if (this.txtNumber.SelectionStart > 0)
 						e.Handled = true;
 					else
 					{
