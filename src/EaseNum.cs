@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.ComponentModel;
 using System.Windows.Forms;
 
@@ -162,13 +163,13 @@ namespace Ease.Controls
 						oVal = decimal.Parse(this.txtNumber.Text);
 						break;
 					case NumberType.SmallInteger:
-						oVal = short.Parse(this.txtNumber.Text);
+						oVal = short.Parse(this.txtNumber.Text, NumberStyles.Number);
 						break;
 					case NumberType.Integer:
-						oVal = Int32.Parse(this.txtNumber.Text);
+						oVal = Int32.Parse(this.txtNumber.Text, NumberStyles.Number);
 						break;
 					case NumberType.LargeInteger:
-						oVal = Int64.Parse(this.txtNumber.Text);
+						oVal = Int64.Parse(this.txtNumber.Text, NumberStyles.Number);
 						break;
 				}
 				return oVal;
@@ -276,15 +277,15 @@ namespace Ease.Controls
 						sVal = deVal.ToString(m_sFormat);
 						break;
 					case NumberType.SmallInteger:
-						Int16 uVal = Int16.Parse(sVal);
+						Int16 uVal = Int16.Parse(sVal, NumberStyles.Number);
 						sVal = uVal.ToString(m_sFormat);
 						break;
 					case NumberType.Integer:
-						Int32 iVal = Int32.Parse(sVal);
+						Int32 iVal = Int32.Parse(sVal, NumberStyles.Number);
 						sVal = iVal.ToString(m_sFormat);
 						break;
 					case NumberType.LargeInteger:
-						Int64 lVal = Int64.Parse(sVal);
+						Int64 lVal = Int64.Parse(sVal, NumberStyles.Number);
 						sVal = lVal.ToString(m_sFormat);
 						break;
 				}

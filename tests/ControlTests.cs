@@ -200,6 +200,10 @@ namespace Ease.Controls.Tests
 				Assert.Equal("12.50", Box(num).Text);
 				Assert.Null(Leave(num, ""));
 				Assert.Equal("0.00", Box(num).Text);
+				num.InputType = NumberType.Integer;
+				Assert.Null(Leave(num, "12"));
+				Assert.Null(Leave(num, Box(num).Text));
+				Assert.Equal(12, num.Value);
 			});
 		}
 
