@@ -185,10 +185,13 @@ namespace Ease.Controls
 			// Lines go to a new Graphics for the control, not to the PaintEventArgs graphics, so
 			// they can be drawn outside a paint pass. Dark top and left with light bottom and
 			// right reads as sunken.
-			this.CreateGraphics().DrawLine(new Pen(SystemColors.ControlDark), x1, y1 ,x2 ,y1); //Horizontal top line
-			this.CreateGraphics().DrawLine(new Pen(SystemColors.ControlDark), x1, y1, x1, y2); //Vertical left line
-			this.CreateGraphics().DrawLine(new Pen(SystemColors.ControlLightLight), x1,y2,x2,y2); //Horizontal bottom line
-			this.CreateGraphics().DrawLine(new Pen(SystemColors.ControlLightLight), x2,y1,x2,y2); //Vertical right line
+			using (Graphics g = this.CreateGraphics())
+			{
+				g.DrawLine(SystemPens.ControlDark, x1, y1 ,x2 ,y1); //Horizontal top line
+				g.DrawLine(SystemPens.ControlDark, x1, y1, x1, y2); //Vertical left line
+				g.DrawLine(SystemPens.ControlLightLight, x1,y2,x2,y2); //Horizontal bottom line
+				g.DrawLine(SystemPens.ControlLightLight, x2,y1,x2,y2); //Vertical right line
+			}
 		}
 
 		/// <summary>
@@ -197,10 +200,13 @@ namespace Ease.Controls
 		private void DrawRaised(int x1, int y1, int x2, int y2)
 		{
 			// Light top and left with dark bottom and right reads as raised.
-			this.CreateGraphics().DrawLine(new Pen(SystemColors.ControlLightLight), x1, y1 ,x2 ,y1); //Horizontal top line
-			this.CreateGraphics().DrawLine(new Pen(SystemColors.ControlLightLight), x1, y1, x1, y2); //Vertical left line
-			this.CreateGraphics().DrawLine(new Pen(SystemColors.ControlDark), x1,y2,x2,y2); //Horizontal bottom line
-			this.CreateGraphics().DrawLine(new Pen(SystemColors.ControlDark), x2,y1,x2,y2); //Vertical right line
+			using (Graphics g = this.CreateGraphics())
+			{
+				g.DrawLine(SystemPens.ControlLightLight, x1, y1 ,x2 ,y1); //Horizontal top line
+				g.DrawLine(SystemPens.ControlLightLight, x1, y1, x1, y2); //Vertical left line
+				g.DrawLine(SystemPens.ControlDark, x1,y2,x2,y2); //Horizontal bottom line
+				g.DrawLine(SystemPens.ControlDark, x2,y1,x2,y2); //Vertical right line
+			}
 		}
 		#endregion
 
