@@ -93,7 +93,7 @@ namespace Ease.Controls
 			this.Name = "EaseNum";
 			this.Size = new System.Drawing.Size(150, 25);
 			this.ForeColorChanged +=new EventHandler(EaseNum_ForeColorChanged);
-			this.Resize +=new EventHandler(ctlNumber_Resize);
+			this.Resize +=new EventHandler(EaseNum_Resize);
 			this.ResumeLayout(false);
 		}
 
@@ -181,7 +181,7 @@ namespace Ease.Controls
 
 		#region "Private Events"
 
-		private void ctlNumber_Resize(object sender, System.EventArgs e)
+		private void EaseNum_Resize(object sender, System.EventArgs e)
 		{
 			// Width has a minimum of 10 and height is fixed at 20, and the text box fills the
 			// control. The Resize raised by these assignments changes nothing further.
